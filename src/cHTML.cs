@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Net;
+
+namespace googlescan
+{
+
+	class cHTML
+	{
+		private string texturl;
+		private string url;
+
+		public cHTML()
+		{
+			texturl="";
+			url="";
+		}
+
+		public cHTML(string var)
+		{
+			texturl="";
+			url=var;
+		}
+
+		public string Load()
+		{
+			Load(url);
+			string s=Text();
+			return s;
+		}
+
+		/// <summary>
+		/// On any request failure the text becomes empty and the empty string is returned instead
+		/// of an exception.
+		/// </summary>
+		public string Load(string varurl)
+		{
+			url=varurl;
+			WebResponse webResp;
+			try
+			{
+				webResp = WebRequest.Create(url).GetResponse();
+			}
+			catch (Exception)
+			{
+				texturl = "";
+				string r1=Text();
+				return r1;
+			}
+			StreamReader input = new StreamReader(webResp.GetResponseStream());
+			texturl = input.ReadToEnd();
+			input.Close();
+			string r=Text();
+			return r;
+		}
+
+		/// <summary>
+		/// Writes the last loaded text, which is empty if nothing loaded or the load failed.
+		/// </summary>
+		public void Save(string filename)
+		{
+			StreamWriter outfile = new StreamWriter(filename);
+			outfile.Write(Text());
+			outfile.Close();
+		}
+
+		public string Text()
+		{
+			string s=texturl;
+			return s;
+		}
+
+		private string Text(string var)
+		{
+			texturl=var;
+			string res=Text();
+			return res;
+		}
+	}
+
+}
