@@ -4,12 +4,6 @@ using System.Windows.Forms;
 
 namespace googlescan
 {
-	/// <summary>
-	/// Callback raised once for each site newly added to the table, with the keyword id and the
-	/// result count parsed from the first page.
-	/// </summary>
-	internal delegate void ReadURL(int idQuestion, string url, int countAnswer);
-
 	internal class cSearcherGoogle
 	{
 		int CountSite =0;

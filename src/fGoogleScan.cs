@@ -417,6 +417,7 @@ namespace googlescan {
             // 
             this.tbMainQuery.Name = "tbMainQuery";
             this.tbMainQuery.Size = new System.Drawing.Size(150, 25);
+            this.tbMainQuery.TextBox.MinimumSize = new System.Drawing.Size(150, 0);
             this.tbMainQuery.Text = "calmedex.com";
             this.tbMainQuery.ToolTipText = "Keyword";
             // 
