@@ -156,6 +156,7 @@ namespace googlescan
 
 		public void Load(string query,int idQuestion,int cntSite)
 		{
+			Kill=false;
 			CountSite=cntSite;
 			string urllist=starturl+createstring(query);
 			string url=urllist;
@@ -174,17 +175,15 @@ namespace googlescan
 
 		private bool readpage(string url,int idQuestion,ref int countAnswer)
 		{
+			// Handles pending clicks, such as Stop, once per page.
+			Application.DoEvents();
 			if (Kill==true)
 				return false;
 			cHTML html=new cHTML(url);
-			// A cap of zero means no limit. Otherwise the counter is decremented per page and per
-			// site, so page requests also consume the cap.
-			if (CountSite!=0)
-			{
-				if (curCount<0)
-					return false;
-				curCount--;
-			}
+			// A cap of zero means no limit. Otherwise the counter is decremented per site only,
+			// and no page is fetched once the cap is used up.
+			if ((CountSite!=0)&&(curCount<=0))
+				return false;
 			string page=html.Load();
 			int ind1=-1;
 			int ind2;
@@ -303,7 +302,7 @@ namespace googlescan
 					ind1=ind2;
 					if (CountSite!=0)
 					{
-						if (curCount<0)
+						if (curCount<=0)
 							return false;
 						curCount--;
 					}
@@ -321,8 +320,7 @@ namespace googlescan
 		/// <summary>
 		/// Returns the index of the "&lt;" opening the tag whose class value equals name, or -1.
 		/// fnd is set just past the matched "class", so the next search resumes there. The page is
-		/// trimmed and lowercased, so indexes apply to the original only when it has no leading
-		/// whitespace.
+		/// only lowercased, so indexes apply to the original.
 		/// </summary>
 		public int searchclass(string page,string name, int ind,ref int fnd)
 		{
@@ -330,7 +328,7 @@ namespace googlescan
 				return -1;
 			int ret=0;
 			int z=ind;
-			string pge=page.Trim().ToLower();
+			string pge=page.ToLower();
 			string pge1=name.Trim().ToLower();
 			int z1;
 			while ((z=pge.IndexOf("class",z))!=-1)

@@ -780,9 +780,8 @@ namespace googlescan {
                 this.CurrentKeyword = this.dbValue("CurrentKeyword");
             }
             // Passing the loaded count back through checkMenu makes the menu check mark match it.
-            // A stored 0 becomes "All" only if it matches an item's text; otherwise, no item is
-            // checked and CountAnswer is set to 0 by Convert.
-            checkMenu(0, CountAnswer.ToString());
+            // A stored 0 is handed on as "All".
+            checkMenu(0, CountAnswer == 0 ? "All" : CountAnswer.ToString());
             fillLink();
         }
 

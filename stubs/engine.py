@@ -39,7 +39,7 @@ class Engine(BaseHTTPRequestHandler):
         args = parse_qs(url.query)
         hits = search(args.get("q", [""])[0])
         start = int(args.get("start", ["0"])[0])
-        out = ["<html><body>"]
+        out = ["\n<html><body>"]
         if start < len(hits):
             out.append("<p>Results %d - %d of about <b>%s</b></p>"
                        % (start + 1, min(start + 10, len(hits)), format(len(hits), ",")))

@@ -179,6 +179,40 @@ namespace googlescan.tests
 		}
 
 		[Test]
+		public void AllIsCheckedAfterRestart()
+		{
+			Open();
+			Count.DropDownItems["bCount10"].PerformClick();
+			Count.DropDownItems["bCountall"].PerformClick();
+			Open();
+			Assert.AreEqual("All", Count.Text);
+			Assert.IsTrue(((ToolStripMenuItem)Count.DropDownItems["bCountall"]).Checked);
+		}
+
+		[Test]
+		public void ScanReadsExactlyTheChosenNumberOfSites()
+		{
+			Open();
+			Count.DropDownItems["bCount50"].PerformClick();
+			Add("guide", "tsAddHistoryTop");
+			Click("bMainGO");
+			Assert.AreEqual(50, SavedLinks());
+		}
+
+		[Test]
+		public void StopEndsTheScanAndGoScansAgain()
+		{
+			Open();
+			Add("guide", "tsAddHistoryTop");
+			form.BeginInvoke((MethodInvoker)delegate { Click("bStop"); });
+			Click("bMainGO");
+			Application.DoEvents();
+			Assert.Less(SavedLinks(), 56);
+			Click("bMainGO");
+			Assert.AreEqual(56, GridRows);
+		}
+
+		[Test]
 		public void ScanStoresShowsAndWritesLinksOnce()
 		{
 			Open();
