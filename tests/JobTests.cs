@@ -231,6 +231,21 @@ namespace googlescan.tests
 		}
 
 		[Test]
+		public void QuotedKeywordIsAskedAsAPhrase()
+		{
+			Open();
+			Add("\"night sky\"", "tsAddHistoryTop");
+			Click("bMainGO");
+			Assert.AreEqual(1, GridRows);
+			Assert.AreEqual("http://astronomy.example.org/photographing-the-night-sky",
+				File.ReadAllText(Path.Combine(Dir, "google/'night sky'.txt")).Trim());
+			Add("\"sky night\"", "tsAddHistoryTop");
+			Pick("\"sky night\"");
+			Click("bMainGO");
+			Assert.AreEqual(0, GridRows);
+		}
+
+		[Test]
 		public void AboutOpensAndCloses()
 		{
 			Open();
