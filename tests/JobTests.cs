@@ -158,7 +158,7 @@ namespace googlescan.tests
 			Add("garden", "tsAddHistoryTop");
 			Add("cycling", "tsAddHistory");
 			Add("astronomy", "tsAddHistory");
-			Item("tsHistory", "tsDelHistory").PerformClick();
+			Click("tsDelHistory");
 			Assert.AreEqual(2, Find<ListView>("lvHistory").Items.Count);
 			Assert.AreEqual(0, Saved().Tables["history"].Select("Name = 'garden'").Length);
 			Assert.AreEqual("astronomy", Find<Label>("lSite").Text);
