@@ -48,8 +48,14 @@ namespace googlescan
 				return r1;
 			}
 			StreamReader input = new StreamReader(webResp.GetResponseStream());
-			texturl = input.ReadToEnd();
-			input.Close();
+			try
+			{
+				texturl = input.ReadToEnd();
+			}
+			finally
+			{
+				input.Close();
+			}
 			string r=Text();
 			return r;
 		}

@@ -302,6 +302,10 @@ namespace googlescan {
         {
             DataRow[] drs;
             string fileName = deletecontrol(this.CurrentKeyword).Replace(":", "_p_");
+            // Any other character that a file name cannot hold, and the backslash, becomes "_".
+            foreach (char c in new string(Path.GetInvalidFileNameChars()) + "\\") {
+                fileName = fileName.Replace(c, '_');
+            }
             string extFile = "";
             // With an empty keyword the file name is just ".txt".
             StreamWriter sw = new StreamWriter(Application.StartupPath + "\\google\\" + fileName + extFile + ".txt");
@@ -806,7 +810,8 @@ namespace googlescan {
 
         /// <summary>
         /// Handler for the searcher's OnReadingURL. It stores the new answer count, saves, and
-        /// redraws the links of that keyword. The url argument is not used here.
+        /// redraws the links of the current keyword, which the user may have changed during the
+        /// scan. The url argument is not used here.
         /// </summary>
         public void ReadingURL(int idQuestion, string url, int countAnswer)
         {
@@ -815,7 +820,7 @@ namespace googlescan {
                 dr[0]["CountAnswer"] = countAnswer.ToString();
             }
             history.WriteXml(this.nameHistory);
-            fillLink(idQuestion);
+            fillLink();
         }
 
         private void tsAddHistoryTop_Click(object sender, System.EventArgs e)
@@ -834,10 +839,10 @@ namespace googlescan {
                 drs[0]["CountAnswer"] = 0;
             }
             history.WriteXml(nameHistory);
-            // Only the first keyword added becomes current on its own; later additions leave the
-            // selection as it is.
+            // Only the first keyword added becomes current on its own, and is saved as a setting;
+            // later additions leave the selection as it is.
             if (this.CurrentKeyword == "") {
-                this.CurrentKeyword = this.tbMainQuery.Text;
+                this.CurrentKeyword = this.dbValue("CurrentKeyword", this.tbMainQuery.Text);
             }
             fillHistory();
         }

@@ -149,6 +149,12 @@ namespace googlescan.tests
 			Pick("garden");
 			Assert.AreEqual(12, GridRows);
 			StringAssert.Contains("garden.example.org", Find<DataGridView>("dgView").Rows[0].Cells["dgcLink"].Value.ToString());
+			Pick("fishing");
+			form.BeginInvoke((MethodInvoker)delegate { Pick("garden"); });
+			Click("bMainGO");
+			Assert.AreEqual("garden", Find<Label>("lSite").Text, "picked during the scan of fishing");
+			StringAssert.Contains("garden.example.org", Find<DataGridView>("dgView").Rows[0].Cells["dgcLink"].Value.ToString());
+			StringAssert.Contains("garden.example.org", File.ReadAllText(Path.Combine(Dir, "google/garden.txt")));
 		}
 
 		[Test]
@@ -243,6 +249,9 @@ namespace googlescan.tests
 			Pick("\"sky night\"");
 			Click("bMainGO");
 			Assert.AreEqual(0, GridRows);
+			Add("sky/night", "tsAddHistory");
+			Pick("sky/night");
+			Assert.IsTrue(File.Exists(Path.Combine(Dir, "google/sky_night.txt")));
 		}
 
 		[Test]
