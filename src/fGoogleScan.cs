@@ -73,8 +73,7 @@ namespace googlescan {
             InitializeComponent();
             // fillLink writes a text file into this folder, so it has to exist before InitTable
             // runs.
-            bool exists = System.IO.Directory.Exists(Application.StartupPath + "\\google");
-            if (!exists) {
+            if (!System.IO.Directory.Exists(Application.StartupPath + "\\google")) {
                 Directory.CreateDirectory(Application.StartupPath + "\\google");
             }
             // InitTable must run before listSite and listHistory are handed to the searcher,
@@ -126,9 +125,7 @@ namespace googlescan {
             if (what==0) {
                 this.bCount.Text = name;
                 this.bCount.ToolTipText = "Read first " + name + " sites";
-                ToolStripMenuItem menu;
-                foreach (ToolStripMenuItem menu_loopVariable in this.bCount.DropDownItems) {
-                    menu = menu_loopVariable;
+                foreach (ToolStripMenuItem menu in this.bCount.DropDownItems) {
                     if (name == menu.Text) {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -267,10 +264,8 @@ namespace googlescan {
             // links.
             DataRow[] drs = history.Tables["history"].Select("", "Name ASC");
             this.lvHistory.Items.Clear();
-            DataRow dr;
             ListViewItem item;
-            foreach (DataRow dr_loopVariable in drs) {
-                dr = dr_loopVariable;
+            foreach (DataRow dr in drs) {
                 item = new ListViewItem();
                 item.Text = dr["Name"].ToString();
                 item.SubItems.Add(dr["CountAnswer"].ToString());
@@ -306,9 +301,8 @@ namespace googlescan {
             foreach (char c in new string(Path.GetInvalidFileNameChars()) + "\\") {
                 fileName = fileName.Replace(c, '_');
             }
-            string extFile = "";
             // With an empty keyword the file name is just ".txt".
-            StreamWriter sw = new StreamWriter(Application.StartupPath + "\\google\\" + fileName + extFile + ".txt");
+            StreamWriter sw = new StreamWriter(Application.StartupPath + "\\google\\" + fileName + ".txt");
             dgView.Rows.Clear();
             // An id of 0 matches no history row, so it selects the whole list table.
             if (idQuestion == 0) {
@@ -317,10 +311,8 @@ namespace googlescan {
             else {
                 drs = history.Tables["list"].Select("IDkeyword = " + idQuestion.ToString());
             }
-            DataRow dr;
             int iRow;
-            foreach (DataRow dr_loopVariable in drs) {
-                dr = dr_loopVariable;
+            foreach (DataRow dr in drs) {
                 iRow = dgView.Rows.Add();
                 dgView.Rows[iRow].Cells["dgcLink"].Value = dr["Name"].ToString();
                 sw.WriteLine(dr["Name"].ToString());
