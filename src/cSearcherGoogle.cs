@@ -112,43 +112,43 @@ namespace googlescan
 		/// Drops tags from "&lt;" to "&gt;" and entities from "&amp;" to ";", removes newlines and
 		/// tabs, and turns double quotes into single quotes.
 		/// </summary>
-		public string deletecontrol (string var)
+		public string deletecontrol (string text)
 		{
 			string newstr="";
-			bool str=false;
-			bool str1=false;
-			for (int i=0;i<var.Length;i++)
+			bool inTag=false;
+			bool inEntity=false;
+			for (int i=0;i<text.Length;i++)
 			{
-				if(str==true)
+				if(inTag==true)
 				{
-					if (var.Substring(i,1)==">")
-						str=false;
+					if (text.Substring(i,1)==">")
+						inTag=false;
 				}
 				else
-					if (var.Substring(i,1)=="<")
+					if (text.Substring(i,1)=="<")
 				{
-					str=true;
+					inTag=true;
 				}
 					else
-					if (str1==true)
+					if (inEntity==true)
 				{
-					if (var.Substring(i,1)==";")
-						str1=false;
+					if (text.Substring(i,1)==";")
+						inEntity=false;
 				}
 					else
-					if (var.Substring(i,1)=="&")
+					if (text.Substring(i,1)=="&")
 				{
-					str1=true;
+					inEntity=true;
 				}
 					else
-					if ((var.Substring(i,1)!="\n")&&(var.Substring(i,1)!="\t"))
+					if ((text.Substring(i,1)!="\n")&&(text.Substring(i,1)!="\t"))
 				{
-					if (var.Substring(i,1)=="\"")
+					if (text.Substring(i,1)=="\"")
 					{
 						newstr+="'";
 					}
 					else
-						newstr+=var.Substring(i,1);
+						newstr+=text.Substring(i,1);
 				}
 			}
 			return newstr;

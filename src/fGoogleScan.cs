@@ -203,39 +203,39 @@ namespace googlescan {
         /// a&lt;b&gt;c&amp;amp;d"e becomes ac'e. An opening &lt; or &amp; with no closer drops the
         /// rest of the string.
         /// </summary>
-        public string deletecontrol(string @var)
+        public string deletecontrol(string text)
         {
             string str = "";
-            bool flag = false;
-            bool flag1 = false;
+            bool inTag = false;
+            bool inEntity = false;
             int i = 0;
-            while (i < @var.Length) {
-                if (flag) {
-                    if (@var.Substring(i, 1) == ">") {
-                        flag = false;
+            while (i < text.Length) {
+                if (inTag) {
+                    if (text.Substring(i, 1) == ">") {
+                        inTag = false;
                     }
                 }
                 else {
-                    if (@var.Substring(i, 1) == "<") {
-                        flag = true;
+                    if (text.Substring(i, 1) == "<") {
+                        inTag = true;
                     }
                     else {
-                        if (flag1) {
-                            if (@var.Substring(i, 1) == ";") {
-                                flag1 = false;
+                        if (inEntity) {
+                            if (text.Substring(i, 1) == ";") {
+                                inEntity = false;
                             }
                         }
                         else {
-                            if (@var.Substring(i, 1) == "&") {
-                                flag1 = true;
+                            if (text.Substring(i, 1) == "&") {
+                                inEntity = true;
                             }
                             else {
-                                if (@var.Substring(i, 1) != "\n" && @var.Substring(i, 1) != "\t") {
-                                    if (@var.Substring(i, 1) == "\"") {
+                                if (text.Substring(i, 1) != "\n" && text.Substring(i, 1) != "\t") {
+                                    if (text.Substring(i, 1) == "\"") {
                                         str = str + "'";
                                     }
                                     else {
-                                        str = str + @var.Substring(i, 1);
+                                        str = str + text.Substring(i, 1);
                                     }
                                 }
                             }
