@@ -25,8 +25,7 @@ namespace googlescan
 		public string Load()
 		{
 			Load(url);
-			string s=Text();
-			return s;
+			return Text();
 		}
 
 		/// <summary>
@@ -44,8 +43,7 @@ namespace googlescan
 			catch (Exception)
 			{
 				texturl = "";
-				string r1=Text();
-				return r1;
+				return Text();
 			}
 			StreamReader input = new StreamReader(webResp.GetResponseStream());
 			try
@@ -56,8 +54,7 @@ namespace googlescan
 			{
 				input.Close();
 			}
-			string r=Text();
-			return r;
+			return Text();
 		}
 
 		/// <summary>
@@ -72,15 +69,13 @@ namespace googlescan
 
 		public string Text()
 		{
-			string s=texturl;
-			return s;
+			return texturl;
 		}
 
 		private string Text(string var)
 		{
 			texturl=var;
-			string res=Text();
-			return res;
+			return Text();
 		}
 	}
 
