@@ -164,8 +164,8 @@ namespace googlescan
 			// stops when a page yields no result or the cap is used up.
 			int z=10;
 			curCount=CountSite;
-			int fnd=0;
-			while (readpage(url,idQuestion,ref fnd))
+			int countAnswer=0;
+			while (readpage(url,idQuestion,ref countAnswer))
 			{
 				url=urllist+"&start="+z.ToString();
 				z+=10;
