@@ -205,15 +205,15 @@ namespace googlescan
 						ind2=page.IndexOf("</b>",ind1);
 						if(ind2-ind1<20)
 						{
-							string countAnswer_="";
+							string digits="";
 							for (int i=ind1;i<ind2;i++)
 							{
 								if ((Convert.ToChar(page.Substring(i,1))>=0x30)&&(Convert.ToChar(page.Substring(i,1))<=0x39))
-									countAnswer_+=page.Substring(i,1);
+									digits+=page.Substring(i,1);
 							}
 							try
 							{
-								countAnswer=Convert.ToInt32(countAnswer_.Trim());
+								countAnswer=Convert.ToInt32(digits.Trim());
 							}
 							catch(Exception) {}
 						}
